@@ -22,7 +22,7 @@ namespace DorvaZo
         {
             if (PhoneApplicationService.Current != null)
             {
-                PhoneApplicationService.Current.State[GetKey(result)] = result;
+                PhoneApplicationService.Current.State[GetKey(result.GetType())] = result;
             }
         }
         public static void SaveToPhoneApplicationService<T>(T result, string key) where T : class
@@ -32,9 +32,9 @@ namespace DorvaZo
                 PhoneApplicationService.Current.State[key] = result;
             }
         }
-        private static string GetKey(object result)
+        private static string GetKey(System.Type type)
         {
-            return ResultKey + result.GetType().Name.GetHashCode();
+            return ResultKey + type.Name.GetHashCode();
         }
 
         public static T GetFromPhoneApplicationService<T>(string key) where T:class
@@ -77,10 +77,10 @@ namespace DorvaZo
 
         public static T GetResult<T>() where T:class
         {
-            if (PhoneApplicationService.Current != null && PhoneApplicationService.Current.State.ContainsKey(ResultKey)
-                && PhoneApplicationService.Current.State[ResultKey] is Modal.Result)
+            if (PhoneApplicationService.Current != null && PhoneApplicationService.Current.State.ContainsKey(GetKey(typeof(T)))
+                && PhoneApplicationService.Current.State[GetKey(typeof(T))] is Modal.Result)
             {
-                return PhoneApplicationService.Current.State[ResultKey] as T;
+                return PhoneApplicationService.Current.State[GetKey(typeof(T))] as T;
             }
             else
             {
