@@ -11,7 +11,7 @@ namespace DorvaZo.Views.uc
     public partial class Setting : UserControl
     {
         /// <summary>
-        /// Static cache shared by every Setting popup, whichever column is shown.
+        /// The shown column's list; setting Column reloads it from that column's cache.
         /// </summary>
         private static DorvaZo.Modal.Result result;
 
@@ -55,7 +55,7 @@ namespace DorvaZo.Views.uc
 
         #region 專欄
         /// <summary>
-        /// Raw JSON from the last download; BindingToListBox parses this, not a fresh reply.
+        /// Raw JSON from the last download, which BindingToListBox parses.
         /// </summary>
         private static string sb = null;
         #endregion
@@ -87,7 +87,7 @@ namespace DorvaZo.Views.uc
             }
             else
             {
-                this.Dispatcher.BeginInvoke(()=>BindingToListBox());
+                topics.ItemsSource = result.list;
             }
         }
 
