@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.IO.IsolatedStorage;
 using System.Net;
 using System.Windows;
 using System.Windows.Controls;
@@ -89,8 +90,9 @@ namespace DorvaZo.Views
             if (App.result != null)
             {
                 PageTitle.Text = App.result.title;
-                // Brings the remembered feed address back, so refresh reloads the same feed after
-                // a restart.
+                // Brings the remembered feed title and address back, so refresh reloads the same
+                // feed under its own title after a restart.
+                title = App.result.title;
                 uri = App.result.url;
                 MainListBox.ItemsSource = App.result.list;
             }
@@ -130,10 +132,12 @@ namespace DorvaZo.Views
             catch
             {
             }
-            // A reply that parsed but has no list is still saved and made current, so an empty
-            // feed replaces the old one.
+            // A reply that parsed but has no list is still stamped, saved and made current, so an
+            // empty feed replaces the old one.
             if (modal != null && modal.list==null)
             {
+                modal.title = title;
+                modal.url = uri;
                 Repository.SaveObject(modal);
                 App.result = modal;
             }
@@ -289,11 +293,21 @@ namespace DorvaZo.Views
         }
         private void ClearCache()
         {
-            // Only shows a confirmation; no stored data is removed in this method.
+            // Removes the lists and articles that Repository saves and the images that
+            // ImageCacher keeps, then confirms.
             System.Threading.ThreadPool.QueueUserWorkItem((b) =>
                                                               {
                                                                   try
                                                                   {
+                                                                      IsolatedStorageFile userStore = IsolatedStorageFile.GetUserStoreForApplication();
+                                                                      foreach (string folder in new[] { "data", ImageCacher.CacheFolder })
+                                                                      {
+                                                                          if (!userStore.DirectoryExists(folder)) continue;
+                                                                          foreach (string file in userStore.GetFileNames(Path.Combine(folder, "*")))
+                                                                          {
+                                                                              userStore.DeleteFile(Path.Combine(folder, file));
+                                                                          }
+                                                                      }
                                                                       this.Dispatcher.BeginInvoke(() =>
                                                                                                       {
                                                                                                           MessageBox.Show("緩存成功清除");
