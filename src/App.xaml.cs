@@ -41,6 +41,7 @@ namespace DorvaZo
 
             // Phone-specific initialization
             InitializePhoneApplication();
+            RootFrame.UriMapper = (UriMapperBase)Resources["UriMapper"];
             
             // Debug-only aids; the idle mode change keeps the screen on while a debugger is
             // attached and would drain battery if left on for users.
