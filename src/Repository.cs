@@ -77,10 +77,11 @@ namespace DorvaZo
 
         public static T GetResult<T>() where T:class
         {
-            if (PhoneApplicationService.Current != null && PhoneApplicationService.Current.State.ContainsKey(GetKey(typeof(T)))
-                && PhoneApplicationService.Current.State[GetKey(typeof(T))] is Modal.Result)
+            string key = GetKey(typeof(T));
+            if (PhoneApplicationService.Current != null && PhoneApplicationService.Current.State.ContainsKey(key)
+                && PhoneApplicationService.Current.State[key] is Modal.Result)
             {
-                return PhoneApplicationService.Current.State[GetKey(typeof(T))] as T;
+                return PhoneApplicationService.Current.State[key] as T;
             }
             else
             {
