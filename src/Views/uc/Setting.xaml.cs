@@ -11,9 +11,9 @@ namespace DorvaZo.Views.uc
     public partial class Setting : UserControl
     {
         /// <summary>
-        /// The shown column's list; setting Column reloads it from that column's cache.
+        /// This popup's list; setting Column reloads it from that column's cache.
         /// </summary>
-        private static DorvaZo.Modal.Result result;
+        private DorvaZo.Modal.Result result;
 
 
         public enum SettingColumnType
@@ -55,9 +55,9 @@ namespace DorvaZo.Views.uc
 
         #region 專欄
         /// <summary>
-        /// Raw JSON from the last download, which BindingToListBox parses.
+        /// Raw JSON from this popup's download, which BindingToListBox parses.
         /// </summary>
-        private static string sb = null;
+        private string sb = null;
         #endregion
 
         public event EventHandler<Utility.ForumEventArgs> SettingDoneEventHandler;
@@ -100,7 +100,13 @@ namespace DorvaZo.Views.uc
 
                 JsonSerializer ser = new JsonSerializer();
                 JsonTextReader reader = new JsonTextReader(new StringReader(sb));
-                result= ser.Deserialize<Modal.Result>(reader);
+                try
+                {
+                    result= ser.Deserialize<Modal.Result>(reader);
+                }
+                catch
+                {
+                }
                 // Only a non-empty list is bound and cached, so a failed parse leaves the popup
                 // empty and retries on next open.
                 if (result != null && result.list != null && result.list.Count > 0)
