@@ -102,9 +102,13 @@ namespace DorvaZo.Views
         private void BindTheResultToUI()
         {
             this.progress.Visibility = Visibility.Collapsed;
-            if (App.detail != null && App.detail.Body!=null)
+            if (App.detail != null && App.detail.Body!=null && App.detail.BodyUrl == lastUri)
             {
                 browser.NavigateToString(Test.Utility.ConvertExtendedASCII(App.detail.Body));
+            }
+            else
+            {
+                MessageBox.Show("對不起無法加載，有可能網絡忙或者伺服器正在維護，稍候重試");
             }
         }
 
