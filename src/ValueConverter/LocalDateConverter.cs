@@ -14,9 +14,9 @@ namespace DorvaZo.ValueConverter
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             DateTime xdate = Test.Utility.ParseFromHkString(value);
-            // A parsed year of 2008 is treated as a marker that parsing gave no real date, so the
-            // raw value is shown unchanged.
-            if (xdate.Year == 2008)
+            // A missing value, or a parsed year of 2008 (the marker that parsing gave no real
+            // date), shows the raw value unchanged.
+            if (value == null || xdate.Year == 2008)
             {
                 return value;
             }
