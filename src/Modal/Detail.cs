@@ -27,12 +27,12 @@ namespace DorvaZo.Modal
             Regex youtubeRegex = new Regex("<object.*?src=\"(http://www.youtube.com/[^\"]+)\".*?</object>", RegexOptions.IgnoreCase);
             if (youtubeRegex.IsMatch(_body))
             {
-                Regex v2 = new Regex(@"/v/([^?]*)?", RegexOptions.IgnoreCase);
+                Regex videoIdRegex = new Regex(@"/v/([^?]*)?", RegexOptions.IgnoreCase);
                 string value = youtubeRegex.Match(_body).Groups[1].Value;
-                if (v2.IsMatch(value))
+                if (videoIdRegex.IsMatch(value))
                 {
-                    string m = "http://www.youtube.com/watch?v=" + v2.Match(value).Groups[1].Value;
-                    string replacement = string.Format("&nbsp;&nbsp;<a href='{0}'>查看視頻</a>", m);
+                    string watchUrl = "http://www.youtube.com/watch?v=" + videoIdRegex.Match(value).Groups[1].Value;
+                    string replacement = string.Format("&nbsp;&nbsp;<a href='{0}'>查看視頻</a>", watchUrl);
                     Regex youtubeReplaceRegex = new Regex("<object.*?</object>", RegexOptions.IgnoreCase);
                     _body = youtubeReplaceRegex.Replace(_body, replacement);
                 }
