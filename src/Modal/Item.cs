@@ -123,7 +123,7 @@ namespace DorvaZo.Modal
         {
             if (PropertyChanged != null)
             {
-                PropertyChanged(this, new PropertyChangedEventArgs(propertyName)); ;
+                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
         }
 

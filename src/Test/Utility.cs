@@ -18,7 +18,7 @@ namespace DorvaZo.Test
         {
             HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
             request.Headers["user-agent"]="Mozilla/5.0 (iPhone; U; CPU like Mac OS X; en) AppleWebKit/420+ (KHTML, like Gecko) Version/3.0 Mobile/1A543a Safari/419.3";
-            request.Headers["Referer"] = uri.ToString();
+            request.Headers["Referer"] = uri;
             return request;
         }
 

@@ -160,7 +160,7 @@ namespace DorvaZo.Views
             });
             if (uri != null)
             {
-                var request = Test.Utility.BuildRequest(string.Format("{0}", uri));
+                var request = Test.Utility.BuildRequest(uri);
                 request.BeginGetResponse(new AsyncCallback(ResponseCallback), request);   
             }
         }
